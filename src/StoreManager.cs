@@ -42,7 +42,7 @@ public class StoreManager : MonoBehaviour {
             // Activated before the lookups below, since GameObject.Find only finds active objects.
             ConfirmationBox.SetActive(true);
             Text conText = GameObject.Find("ConfirmationCanvas/Panel/ConfirmationText").GetComponent<Text>();
-            GameObject yesObj = GameObject.Find("ConfirmationCanvas/Panel/yes");
+            GameObject yesObj = ConfirmationBox.transform.Find("Panel/yes").gameObject;
             
             if( GameManager.instance.getItems() == null) {
                 Debug.Log("null");

@@ -187,7 +187,9 @@ namespace UnityEngine
 
         public Transform GetChild(int index) => children[index];
 
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
+        /// <summary>A child by name, or a descendant by path "A/B"; inactive ones too.</summary>
+        public Transform Find(string n) =>
+            n.Split('/').Aggregate(this, (t, part) => t?.children.FirstOrDefault(c => c.name == part));
 
         public void Translate(Vector3 translation) => position += translation;
 
