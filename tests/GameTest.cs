@@ -18,8 +18,10 @@ public abstract class GameTest : IDisposable {
     }
 
     public void Dispose() {
+        string[] errors = Host.Errors.ToArray();
         Host.Reset();
         Directory.Delete(folder, true);
+        Assert.Empty(errors);
     }
 
     protected static GameManager Game => GameManager.instance;
