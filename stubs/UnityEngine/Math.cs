@@ -19,8 +19,6 @@ namespace UnityEngine
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0);
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
-
-        public override string ToString() => "(" + x.ToString("F2") + ", " + y.ToString("F2") + ")";
     }
 
     public struct Vector3
@@ -48,27 +46,25 @@ namespace UnityEngine
         public override string ToString() => "(" + x.ToString("F2") + ", " + y.ToString("F2") + ", " + z.ToString("F2") + ")";
     }
 
+    /// <summary>Rotations are only stored and handed back.</summary>
     public struct Quaternion
     {
-        public float x, y, z, w;
-
-        public static Quaternion identity => new Quaternion { w = 1 };
+        public static Quaternion identity => new Quaternion();
     }
 
     public static class Mathf
     {
         public static float Abs(float f) => Math.Abs(f);
 
-        public static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
+        internal static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
     }
 
+    /// <summary>Nothing is drawn, so a colour is only passed along.</summary>
     public struct Color
     {
-        public float r, g, b, a;
-
-        public static Color red => new Color { r = 1, a = 1 };
+        public static Color red => new Color();
     }
 
     public struct Rect
@@ -77,10 +73,10 @@ namespace UnityEngine
 
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 
-        public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
+        internal bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 
         public override string ToString() => "(" + x + ", " + y + ", " + width + "x" + height + ")";
     }
 
-    public enum Space { World, Self }
+    public enum Space { World }
 }

@@ -68,7 +68,7 @@ namespace UnityEngine
 
         public GameObject gameObject => this;
 
-        public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        internal bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         internal bool IsPrefab => prefab || transform.parent != null && transform.parent.gameObject.IsPrefab;
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RigidbodyType2D { Dynamic, Kinematic, Static }
+    public enum RigidbodyType2D { Dynamic, Kinematic }
 
     public class Rigidbody2D : Component
     {
@@ -46,7 +46,7 @@ namespace UnityEngine
 
     public struct LayerMask
     {
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Player", "TrafficLight" };
+        static readonly string[] names = { "Default", "Player", "TrafficLight" };
 
         public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
     }
@@ -54,7 +54,7 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) =>
-            CircleCast(origin, 0, direction, distance, ~(1 << 2));
+            CircleCast(origin, 0, direction, distance, ~0);
 
         /// <summary>The nearest box, along the way, that the circle swept from origin touches.</summary>
         public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask)

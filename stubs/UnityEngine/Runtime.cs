@@ -24,7 +24,7 @@ namespace UnityEngine
 
     public class AsyncOperation { }
 
-    public enum KeyCode { None = 0, Escape = 27 }
+    public enum KeyCode { Escape = 27 }
 
     public static class Input
     {
@@ -34,7 +34,7 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) => Host.keys.Contains(key);
     }
 
-    public enum ScreenOrientation { Portrait, LandscapeLeft }
+    public enum ScreenOrientation { LandscapeLeft }
 
     public static class Screen
     {
