@@ -53,6 +53,10 @@ public static class Program {
         }
         Player.Click("AllMenus/MenuCanvas/Load");
         Step(30, "Loading starts: the camera zooms in on the truck");
+        Host.PressKey(KeyCode.Escape);
+        Step(1, "Escape pauses the game");
+        Host.PressKey(KeyCode.Escape);
+        Step(1, "Escape resumes it");
         for (int i = 0; i < 3; i++) {
             Player.Click("AllMenus/MenuCanvas/Spawn");
             Host.Frame();
