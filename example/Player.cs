@@ -51,7 +51,8 @@ public static class Player {
 
     /// <summary>
     /// Runs frames as the physics would: a dynamic truck rolls on its tires, carrying the boxes on
-    /// it, and whatever meets the road's colliders is told so, on both sides.
+    /// it, and whatever meets the road's colliders is told so, on both sides: a collision with the
+    /// ground or a Lose object, a trigger for the rest.
     /// </summary>
     public static void Drive(int frames) {
         for (int i = 0; i < frames; i++) {
@@ -83,7 +84,12 @@ public static class Player {
             }
             if (!other.enabled || !Overlap(mine, other)) {
                 touching.Remove((mine, other));
-            } else if (touching.Add((mine, other))) {
+            } else if (!touching.Add((mine, other))) {
+                continue;
+            } else if (other.CompareTag("Lose") || other.CompareTag("Ground")) {
+                Host.Collide(other.gameObject, mover);
+                Host.Collide(mover, other.gameObject);
+            } else {
                 Host.Trigger(other.gameObject, mine);
                 Host.Trigger(mover, other);
             }
