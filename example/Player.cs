@@ -86,7 +86,7 @@ public static class Player {
                 touching.Remove((mine, other));
             } else if (!touching.Add((mine, other))) {
                 continue;
-            } else if (other.CompareTag("Lose") || other.CompareTag("Ground")) {
+            } else if (other.gameObject.CompareTag("Lose") || other.gameObject.CompareTag("Ground")) {
                 Host.Collide(other.gameObject, mover);
                 Host.Collide(mover, other.gameObject);
             } else {
