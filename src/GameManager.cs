@@ -233,13 +233,13 @@ public class GameManager : MonoBehaviour {
 
     public void addItem(Item item) {
         // Items are matched by name only. A repeat purchase raises the amount on the stored item.
-        // A new item is stored as the same instance that was passed in.
+        // A new item is stored as a copy, so the caller's item (the store's) keeps its amount.
         int itemIndex = items.FindIndex(f => f.itemName == item.itemName);
         if(itemIndex >= 0) {
             Item itemToBuff = items.Find(x => x.itemName == item.itemName);
             itemToBuff.itemAmount++;
         } else {
-            items.Add(item);
+            items.Add(new Item { itemName = item.itemName, itemID = item.itemID, itemPrice = item.itemPrice, itemDesc = item.itemDesc, itemType = item.itemType, itemAmount = item.itemAmount });
         }
     }
 

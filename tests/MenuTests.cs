@@ -147,6 +147,17 @@ public class MenuTests : GameTest {
         Assert.True(Find(Store + "Purchased").GetComponent<AudioSource>().isPlaying);
         Load("MenuTest");
         Assert.Equal("Plank", Assert.Single(Game.getItems()).itemName);
+        Game.editCoins(75);
+        OpenStore();
+        void BuyTape() { Click(Store + "Tape/Buy"); Click("ConfirmationCanvas/Panel/yes"); }
+        BuyTape();
+        BuyTape();
+        Assert.Equal(2, Game.getItems()[1].itemAmount);
+        StoreManager.instance.clearInventory();
+        BuyTape();
+        Assert.Equal(1, Assert.Single(Game.getItems()).itemAmount);
+        Load("MenuTest");
+        Assert.Equal(1, Assert.Single(Game.getItems()).itemAmount);
         StoreManager.instance.clearInventory();
         Load("MenuTest");
         Assert.Empty(Game.getItems());
