@@ -89,8 +89,7 @@ public class TruckPicker : MonoBehaviour
                     DeactivateTrucks();
                     Classic.SetActive(true);
 
-                    // PersistentData.instance is used without a null check here, unlike in Start.
-                    PersistentData.instance.validTruck = eTruckPick.classic;
+                    if (PersistentData.instance != null) PersistentData.instance.validTruck = eTruckPick.classic;
                     replaceTruck(tClassic);
                     break;
                 case eTruckPick.box:
@@ -101,7 +100,7 @@ public class TruckPicker : MonoBehaviour
                     // were.
                     if (!locked)
                     {
-                        PersistentData.instance.validTruck = eTruckPick.box;
+                        if (PersistentData.instance != null) PersistentData.instance.validTruck = eTruckPick.box;
                         replaceTruck(tBox);
                     }
                     break;
@@ -111,7 +110,7 @@ public class TruckPicker : MonoBehaviour
                     Dump.SetActive(true);
                     if (!locked)
                     {
-                        PersistentData.instance.validTruck = eTruckPick.dump;
+                        if (PersistentData.instance != null) PersistentData.instance.validTruck = eTruckPick.dump;
                         replaceTruck(tDump);
                     }
                     break;
@@ -122,7 +121,7 @@ public class TruckPicker : MonoBehaviour
                     Test.SetActive(true);
                     if (!locked)
                     {
-                        PersistentData.instance.validTruck = eTruckPick.bed;
+                        if (PersistentData.instance != null) PersistentData.instance.validTruck = eTruckPick.bed;
                         replaceTruck(tBed);
                     }
                     break;
@@ -132,7 +131,7 @@ public class TruckPicker : MonoBehaviour
                     TestDos.SetActive(true);
                     if (!locked)
                     {
-                        PersistentData.instance.validTruck = eTruckPick.monster;
+                        if (PersistentData.instance != null) PersistentData.instance.validTruck = eTruckPick.monster;
                         replaceTruck(tMonster);
                     }
                     break;

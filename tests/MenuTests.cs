@@ -218,6 +218,12 @@ public class MenuTests : GameTest {
         Assert.Null(Find(Ui("TruckLock")));
         Assert.False(classic);
         Assert.Equal(eTruckPick.dump, PersistentData.instance.validTruck);
+
+        // A scene without the persistent data object still swaps the truck.
+        PersistentData.instance = null;
+        Click(Ui("PickLeft"));
+        Click(Ui("PickLeft"));
+        Assert.Equal("Classic(Clone)", Truck.name);
     }
 
     [Fact]
