@@ -62,6 +62,8 @@ public class BoxSpawn : MonoBehaviour {
             //set sorting layers
             SpriteRenderer sp = newBox.GetComponent<SpriteRenderer>();
 
+            // Boxes that broke by themselves are dropped first, so they take no layer number.
+            SpawnedBoxes.RemoveAll(s => s == null);
             SpawnedBoxes.Add(sp);
             // Sorting layers are named "1", "2", ... by spawn order, so later boxes draw on top;
             // those layer names must exist in the project.
@@ -80,12 +82,13 @@ public class BoxSpawn : MonoBehaviour {
         SpriteRenderer sprite = box.gameObject.GetComponent<SpriteRenderer>();
 
         SpawnedBoxes.Remove(sprite);
+        SpawnedBoxes.RemoveAll(s => s == null);
 
         //reorder sprites
         int count = 1;
 
         // Renumbering from 1 keeps layer names contiguous after a removal, e.g. removing the
-        // second of three boxes turns "3" into "2".
+        // second of three boxes turns "3" into "2". Boxes that broke by themselves are dropped too.
         foreach (SpriteRenderer sr in SpawnedBoxes)
         {
             sr.sortingLayerName = count.ToString();

@@ -13,10 +13,9 @@ public class Tape : MonoBehaviour
         {
             if (canTape)
             {
-                FixedJoint2D conn = GetComponent<FixedJoint2D>();
-                // Only the first FixedJoint2D is checked, so touching a second box adds another
-                // joint each contact frame.
-                if (conn == null || conn.connectedBody != other.gameObject.GetComponent<Rigidbody2D>())
+                // Every FixedJoint2D is checked, so each touching box is joined once.
+                FixedJoint2D conn = System.Array.Find(GetComponents<FixedJoint2D>(), j => j.connectedBody == other.gameObject.GetComponent<Rigidbody2D>());
+                if (conn == null)
                 {
                     FixedJoint2D add = gameObject.AddComponent<FixedJoint2D>();
                     add.connectedBody = other.gameObject.GetComponent<Rigidbody2D>();

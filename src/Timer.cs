@@ -20,10 +20,11 @@ public class Timer : MonoBehaviour
 	void Update()
 	{
 		Sec += Time.deltaTime;
-		// Seconds roll over at 59.9 so the "00.0" format never shows 60.0.
+		// Seconds roll over at 59.9 so the "00.0" format never shows 60.0; a penalty's time past 60
+		// is kept.
 		if(Sec >= 59.9f)
 		{
-			Sec = 0;
+			Sec = Mathf.Max(Sec - 60, 0);
 			Min++;
 		}
 		// Above 99 minutes the display stops updating.

@@ -33,11 +33,23 @@ public class LevelTests : GameTest {
         Assert.False(first);
         Assert.Equal("Boxes: 3/10", TextOf(Ui("BoxCount")));
         Assert.Equal("1", second.GetComponent<SpriteRenderer>().sortingLayerName);
+        GameObject[] spawned = new GameObject[8];
         for (int i = 0; i < 8; i++) {
-            Spawn();
+            spawned[i] = Spawn();
         }
         Assert.Equal("Boxes: 10/10", TextOf(Ui("BoxCount")));
         Assert.Equal(10, Boxes.Length);
+
+        // Boxes that broke by themselves drop out of the layer order of later spawns and removals.
+        Host.Frame();
+        Host.Collide(spawned[0], Find("Road/Water"));
+        Host.Frame();
+        GameObject last = Spawn();
+        Assert.Equal("8", last.GetComponent<SpriteRenderer>().sortingLayerName);
+        Host.Collide(second, Find("Road/Water"));
+        Host.Frame();
+        Host.Collide(Find("Road/Trash"), spawned[6]);
+        Assert.Equal("6", last.GetComponent<SpriteRenderer>().sortingLayerName);
     }
 
     [Fact]
@@ -95,6 +107,9 @@ public class LevelTests : GameTest {
         c.AddComponent<Tape>().canTape = false;
         Host.Collide(c, b);
         Assert.Null(c.GetComponent<FixedJoint2D>());
+        Host.Collide(a, c, true);
+        Host.Collide(a, c, true);
+        Assert.Equal(2, a.transform.GetComponents<FixedJoint2D>().Length);
         b.AddComponent<Strap>();
         Host.Collide(b, Truck);
         Assert.Same(Truck.GetComponent<Rigidbody2D>(), b.GetComponent<FixedJoint2D>().connectedBody);
@@ -326,6 +341,10 @@ public class LevelTests : GameTest {
         Timer.Sec = 59.85f;
         Host.Frame(0.1f);
         Assert.Equal("Time: 1:00.0", TextOf("Timer/TimerText"));
+        Timer.Sec = 55;
+        Host.Trigger(Find("Road/TrafficLight"), Truck.GetComponent<Collider2D>());
+        Host.Frame(0.1f);
+        Assert.Equal("Time: 2:05.1", TextOf("Timer/TimerText"));
     }
 
     [Fact]

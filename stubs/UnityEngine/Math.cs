@@ -59,6 +59,8 @@ namespace UnityEngine
         internal static float Clamp01(float t) => t < 0 ? 0 : t > 1 ? 1 : t;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
+
+        public static float Max(float a, float b) => Math.Max(a, b);
     }
 
     /// <summary>Nothing is drawn, so a colour is only passed along.</summary>

@@ -132,6 +132,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
+        public T[] GetComponents<T>() => gameObject.components.OfType<T>().ToArray();
+
         public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t != null; t = t.parent)
