@@ -183,7 +183,7 @@ public class GameManager : MonoBehaviour {
             // The binder rejects every type outside the save data's own, so an unexpected file
             // makes Deserialize throw instead of building objects.
             bf.Binder = new SaveDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/saveData.dat", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/saveData.dat", FileMode.Open);
             SaveData data = (SaveData)bf.Deserialize(file);
             file.Close();
 

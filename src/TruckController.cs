@@ -40,7 +40,7 @@ public class TruckController : MonoBehaviour
         truck = this;
         _rigidbody = GetComponent<Rigidbody2D>();
         traffLightWarn = GameObject.FindGameObjectWithTag("TraffLightWarn");
-        // The horn is optional; if it is missing, clicking the truck hits a null AudioSource.
+        // The horn is optional; if it is missing, clicking the truck plays nothing.
         if (GameObject.Find("TruckHorn") != null)
         {
             truckHorn = GameObject.Find("TruckHorn").GetComponent<AudioSource>();
@@ -50,7 +50,8 @@ public class TruckController : MonoBehaviour
 
     private void OnMouseDown()
     {
-        truckHorn.Play();
+        if (truckHorn != null)
+            truckHorn.Play();
     }
 
     // Update is called once per frame
