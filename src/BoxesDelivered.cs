@@ -20,17 +20,17 @@ public class BoxesDelivered : MonoBehaviour {
         boxesText.text = "Boxes Delivered: " + boxesFinal;
 
         string levelname = Application.loadedLevelName;
-        string strpony = string.Empty;
+        string levelDigits = string.Empty;
 
         foreach (char chr in levelname) {
             if (char.IsDigit(chr)) {
-                strpony += chr;
+                levelDigits += chr;
             }
         }
 
         // The level index comes from the digits in the scene name, e.g. "Level 3" gives 2; a name
         // with no digits makes int.Parse throw.
-        int lvl = int.Parse(strpony) - 1;
+        int lvl = int.Parse(levelDigits) - 1;
 
         // Capped at 10 to match the spawn limit, so a stored best never exceeds 10.
         if(boxesFinal > 10){
