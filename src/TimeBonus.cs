@@ -23,7 +23,7 @@ public class TimeBonus : MonoBehaviour
                 numbersOnly += c;
             }
         }
-        int level = (int.Parse(numbersOnly)) - 1;
+        int level = int.Parse(numbersOnly) - 1;
         // Stored times look like "Time: M:SS.S", so splitting on ':' gives the label, minutes and
         // seconds.
         string[] compareTime = GameManager.instance.levelTimes[level].Split(':');

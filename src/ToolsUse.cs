@@ -83,7 +83,7 @@ public class ToolsUse : MonoBehaviour
                 GameObject[] boxes = GameObject.FindGameObjectsWithTag("Box");
                 foreach (GameObject box in boxes)
                 {
-                    Tape newTape = box.AddComponent<Tape>() as Tape;
+                    Tape newTape = box.AddComponent<Tape>();
                     newTape.enabled = true;
                     var s = box.GetComponent<SpriteRenderer>().sprite;
                     // A box that already has a strap gets the combined sprite instead of the tape
@@ -124,7 +124,7 @@ public class ToolsUse : MonoBehaviour
                 foreach (GameObject box in boxes)
                 {
 
-                    Strap newStrap = box.AddComponent<Strap>() as Strap;
+                    Strap newStrap = box.AddComponent<Strap>();
                     newStrap.enabled = true;
                     var s = box.GetComponent<SpriteRenderer>().sprite;
                     // A box that already has tape gets the combined sprite.

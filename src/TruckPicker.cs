@@ -27,7 +27,7 @@ public class TruckPicker : MonoBehaviour
         // Restores the last valid truck saved in PersistentData before the first refresh.
         if (PersistentData.instance != null)
         {
-            TruckSelection.S.setTruck((PersistentData.instance.validTruck));
+            TruckSelection.S.setTruck(PersistentData.instance.validTruck);
         }
         UpdateSelect();
     }
