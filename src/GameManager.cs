@@ -92,11 +92,7 @@ public class GameManager : MonoBehaviour {
                 levelTruckee[i] = 0;
             }
         }
-        
-        int j = 0;
-        foreach(int k in levelScores) {
-            j++;
-        }
+
         drivingPhase = false;
 
         GameObject curButton = GameObject.Find("ArrowLeft");
@@ -109,9 +105,6 @@ public class GameManager : MonoBehaviour {
 
     // Update is called once per frame
     void Update() {
-        if (Time.time < 1) {
-        }
-
         // Checked every frame: losing every box opens the finish menu. Scenes with no finishMenu
         // assigned never end this way.
         int boxes = GameObject.FindGameObjectsWithTag("Box").Length;

@@ -69,7 +69,6 @@ public class StoreManager : MonoBehaviour {
         // Uses the item from the last clickOnItem and does not recheck coins. The yes button
         // appears only when that check passed.
         int cost = itemBought.itemPrice;
-        string name = itemBought.itemName;
         GameManager.instance.deductCoins(cost);
         GameManager.instance.addItem(itemBought);
         GameManager.instance.Save();

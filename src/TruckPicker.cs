@@ -221,7 +221,6 @@ public class TruckPicker : MonoBehaviour
         else
         {
             Debug.LogError("Truck Selection error!");
-            nextPick = dTruck;
             return;
         }
 
